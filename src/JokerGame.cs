@@ -157,9 +157,9 @@ public class JokerGame : PokerGame
             }
         }
 
-        // Every card has been checked. At setup this hands the turn over to the other side; during
+        // Every card has been checked, or the last two were a pair. At setup this hands the turn over to the other side; during
         // play it ends the turn.
-        if (pairIndex == selfCards.Count - 1)
+        if (pairIndex >= selfCards.Count - 1)
         {
             //重置配對檢查索引
             pairIndex = 0;

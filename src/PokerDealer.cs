@@ -119,6 +119,8 @@ public class PokerDealer : MonoSingleton<PokerDealer>
 
     public void RecycleCard(UICardBtnCtrl cardBtn)
     {
+        // A card not dealt yet, or already back in the pool, is left as it is.
+        if (cardBtn == null || cardBtns.Contains(cardBtn)) return;
         // Returns the button to the back of the pool and reparents it under the dealer.
         cardBtns.Enqueue(cardBtn);
         cardBtn.transform.SetParent(transform);

@@ -23,9 +23,9 @@ public abstract class PokerGame : MonoBehaviour
     protected string gameResult { get => isPlayerWin ? "玩家勝" : "電腦勝"; }
 
     /// <summary>
-    /// True once every shuffled card has been popped.
+    /// True once the dealer has popped every shuffled card.
     /// </summary>
-    protected bool reShuffle { get => pokerCardStack.Count == 0; }
+    protected bool reShuffle { get => dealer.dataStackEmpty; }
 
     protected Action updater;
 
@@ -56,10 +56,10 @@ public abstract class PokerGame : MonoBehaviour
     /// </summary>
     public virtual void ReShuffle()
     {
-        // Shuffles only when the stack is empty.
+        // Shuffles the dealer's deck only when its stack is empty.
         if (reShuffle)
         {
-            Shuffle();
+            PokerDealer.DataShuffle();
         }
     }
 
