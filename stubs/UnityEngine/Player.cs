@@ -18,7 +18,7 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
-        internal static readonly List<(string name, Action build, LoadSceneMode mode)> loads = new List<(string, Action, LoadSceneMode)>();
+        internal static readonly List<(Action build, LoadSceneMode mode)> loads = new List<(Action, LoadSceneMode)>();
         internal static readonly List<GameObject> all = new List<GameObject>();
         internal static readonly Scene dontDestroyOnLoad = new Scene();
         static Scene active = new Scene();
@@ -121,7 +121,7 @@ namespace UnityEngine
                 Send(component, "Start");
             }
             live.ForEach(component => Send(component, "Update"));
-            foreach (var (name, build, mode) in loads.ToList())
+            foreach (var (build, mode) in loads.ToList())
             {
                 loads.RemoveAt(0);
                 Load(build, mode);
@@ -138,7 +138,6 @@ namespace UnityEngine
                 foreach (var gameObject in leaving)
                 {
                     gameObject.components.ForEach(component => component.destroyed = true);
-                    gameObject.destroyed = true;
                     all.Remove(gameObject);
                 }
                 loaded.Clear();

@@ -10,7 +10,7 @@ namespace UnityEngine.SceneManagement
         /// </summary>
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            Player.loads.Add((sceneName, Player.scenes[sceneName], mode));
+            Player.loads.Add((Player.scenes[sceneName], mode));
         }
     }
 }
