@@ -157,7 +157,8 @@ public class JokerGame : PokerGame
             }
         }
 
-        // Every card has been checked, or the last two were a pair. At setup this hands the turn over to the other side; during
+        // The index passes the end when the last two cards were a pair.
+        // Every card has been checked. At setup this hands the turn over to the other side; during
         // play it ends the turn.
         if (pairIndex >= selfCards.Count - 1)
         {
