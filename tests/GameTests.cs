@@ -75,8 +75,9 @@ public class GameTests
         Assert.Equal("0050", Text(Click("ReduceBet", "ReduceBet", "ReduceBet", "ReduceBet"), "betText"));
 
         Player.Command("Deal", output);
-        var player = Assert.Single(Hand(Player.Screen(), "playerRT"));
-        var com = Assert.Single(Hand(Player.Screen(), "comRT"));
+        screen = Player.Screen();
+        var player = Assert.Single(Hand(screen, "playerRT"));
+        var com = Assert.Single(Hand(screen, "comRT"));
         screen = Player.RunUntilRest(output);
         var playerWins = Rank(player).CompareTo(Rank(com)) > 0;
         Assert.Contains("infoText " + (Rank(player).number == Rank(com).number ? "數字相同比花色：" : "") + (playerWins ? "玩家勝" : "電腦勝"), output.ToString());
