@@ -158,6 +158,8 @@ public class GameTests
     [Fact]
     public void TestScenesLogTheirCards()
     {
+        // A shuffle whose first card differs from the last card named, which the log would not repeat.
+        UnityEngine.Random.InitState(1);
         Load("Dealer");
         var lines = log.ToString().Split('\n').Skip(1).Take(56).ToList();
         Assert.Equal(new[] { "♦2", "♦10", "♥5", "♠K" }, lines.Take(4));
