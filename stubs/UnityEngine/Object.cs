@@ -49,8 +49,8 @@ namespace UnityEngine
             map[source] = copy;
             foreach (var component in source.components)
             {
-                var to = component is Transform ? copy.transform : (Component)Activator.CreateInstance(component.GetType());
-                if (to != copy.transform) copy.Attach(to);
+                // A new object has its own transform already; every other component is a new instance.
+                var to = component is Transform ? copy.transform : copy.Attach((Component)Activator.CreateInstance(component.GetType()));
                 map[component] = to;
                 pairs.Add((component, to));
             }
@@ -98,10 +98,11 @@ namespace UnityEngine
             return transform.parent == null ? this : transform.parent.gameObject.Root();
         }
 
-        internal void Attach(Component component)
+        internal Component Attach(Component component)
         {
             component.gameObject = this;
             components.Add(component);
+            return component;
         }
 
         public T AddComponent<T>() where T : Component
