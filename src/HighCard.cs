@@ -20,7 +20,7 @@ public class HighCard : PokerGame
     private int playerChips = 200, comChips = 200;
     protected override bool IsGameOver()
     {
-        return playerChips <= 0 || comChips <= 0 ? true : false;
+        return playerChips <= 0 || comChips <= 0;
     }
 
     private string gameoverInfo
