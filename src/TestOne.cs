@@ -21,7 +21,7 @@ public class TestOne : MonoBehaviour
         // values, 0 to 4.
         npcType = (Poker.Type)Random.Range(0,5);
         // Equal types take the lose text, because the comparison is strictly greater.
-        Debug.Log(msgHead+type.ToString() + ((int)type > (int)npcType ? win : lose) + msgEnd +npcType.ToString());
+        Debug.Log(msgHead+type.ToString() + (type > npcType ? win : lose) + msgEnd +npcType.ToString());
     }
     void Update () 
     {
