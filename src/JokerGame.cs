@@ -216,7 +216,7 @@ public class JokerGame : PokerGame
             targetCards.Remove(pairTarget);
             selfCards.Add(pairTarget);
             pairTarget.transform.SetParent(selfRT);
-            pairTarget.transform.SetSiblingIndex(Random.Range(0, selfRT.transform.childCount));
+            pairTarget.transform.SetSiblingIndex(Random.Range(0, selfRT.childCount));
             pairTarget.ShowUp(turns);
             GotGhostUI();
         }
