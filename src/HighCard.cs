@@ -166,7 +166,7 @@ public class HighCard : PokerGame
                 {
                     // Ties compare the Type enum order.
                     isPlayerWin = playerCard.data.type > comCard.data.type;
-                    infoText.text = $"數字相同比花色：" + gameResult;
+                    infoText.text = "數字相同比花色：" + gameResult;
                 }
                 else
                 {
